@@ -67,7 +67,9 @@ public class IF_ReadWriteXML : MonoBehaviour
 		}
 		else if (type == "Behavior_2")
 		{
-
+			StreamWriter sw = new StreamWriter (Path.Combine (dataPath, "BehaviorData_2.xml"));
+			sw.Write (behaviorData_2.GetXML ());
+			sw.Close ();
 		}
 	}
 
