@@ -48,7 +48,7 @@ namespace UnityEngine
 
 		private static Collider[] Colliders ()
 		{
-			return Engine.components.OfType<Collider> ().Where (collider => collider.awoken && collider.gameObject.live).ToArray ();
+			return Engine.components.OfType<Collider> ().Where (collider => collider.gameObject.live).ToArray ();
 		}
 
 		// The nearest non-trigger collider on the ray; one that holds the origin is not hit.
@@ -86,7 +86,7 @@ namespace UnityEngine
 		// One step: bodies move by their velocity, then triggers that overlap another collider tell the scripts of both objects.
 		internal static void Step ()
 		{
-			foreach (Rigidbody body in Engine.components.OfType<Rigidbody> ().Where (body => body.awoken && body.gameObject.live).ToArray ())
+			foreach (Rigidbody body in Engine.components.OfType<Rigidbody> ().Where (body => body.gameObject.live).ToArray ())
 			{
 				body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
 			}
