@@ -110,8 +110,8 @@ namespace UnityEngine
 
 		private static float Degrees (float radians)
 		{
-			float degrees = (float)(radians * 180 / Math.PI) % 360f;
-			return degrees < 0f ? degrees + 360f : degrees;
+			double degrees = radians * 180 / Math.PI;
+			return (float)(degrees < 0 ? degrees + 360 : degrees) % 360f;
 		}
 	}
 
