@@ -74,7 +74,7 @@ namespace UnityEngine
 			{
 				string file = Path.Combine (Application.dataPath, "Resources", path + ending);
 				if (File.Exists (file))
-					return new TextAsset { name = Path.GetFileName (path), text = File.ReadAllText (file) };
+					return new TextAsset { text = File.ReadAllText (file) };
 			}
 			return null;
 		}

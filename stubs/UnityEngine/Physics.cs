@@ -92,16 +92,18 @@ namespace UnityEngine
 			}
 
 			Collider[] colliders = Colliders ();
+			Vector3[] min = new Vector3[colliders.Length], max = new Vector3[colliders.Length];
+			for (int i = 0; i < colliders.Length; i++)
+			{
+				colliders[i].Bounds (out min[i], out max[i]);
+			}
 			HashSet<Tuple<Collider, Collider>> current = new HashSet<Tuple<Collider, Collider>> ();
 			for (int i = 0; i < colliders.Length; i++)
 			{
 				for (int j = i + 1; j < colliders.Length; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
-					Vector3 minA, maxA, minB, maxB;
-					a.Bounds (out minA, out maxA);
-					b.Bounds (out minB, out maxB);
-					if (!(a.isTrigger || b.isTrigger) || minA.x > maxB.x || minB.x > maxA.x || minA.y > maxB.y || minB.y > maxA.y || minA.z > maxB.z || minB.z > maxA.z)
+					if (!(a.isTrigger || b.isTrigger) || min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y || min[i].z > max[j].z || min[j].z > max[i].z)
 						continue;
 
 					Tuple<Collider, Collider> pair = Tuple.Create (a, b);
