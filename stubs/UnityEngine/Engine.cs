@@ -77,20 +77,15 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll (coroutine => coroutine.done);
 
-			foreach (KeyValuePair<GameObject, float> due in destroyQueue.Where (due => due.Value <= Time.time + 1e-4f).ToArray ())
-			{
-				destroyQueue.Remove (due);
-				DestroyNow (due.Key);
-			}
+			KeyValuePair<GameObject, float>[] due = destroyQueue.Where (entry => entry.Value <= Time.time + 1e-4f).ToArray ();
+			destroyQueue.RemoveAll (due.Contains);
+			DestroyNow (due.Select (entry => entry.Key));
 
 			if (levelToLoad != null)
 			{
 				string level = levelToLoad;
 				levelToLoad = null;
-				foreach (GameObject gameObject in objects.Where (gameObject => ReferenceEquals (gameObject.transform.parent, null) && !gameObject.keep).ToArray ())
-				{
-					DestroyNow (gameObject);
-				}
+				DestroyNow (objects.Where (gameObject => ReferenceEquals (gameObject.transform.parent, null) && !gameObject.keep).ToArray ());
 				scenes[level] ();
 			}
 		}
@@ -121,10 +116,7 @@ namespace UnityEngine
 		// Destroys every object, forgets coroutines and keys, and sets game time back to zero.
 		public static void Reset ()
 		{
-			foreach (GameObject gameObject in objects.ToArray ())
-			{
-				DestroyNow (gameObject);
-			}
+			DestroyNow (objects.ToArray ());
 			frameCount = 0;
 			coroutines.Clear ();
 			destroyQueue.Clear ();
@@ -196,17 +188,26 @@ namespace UnityEngine
 			}
 		}
 
-		private static void DestroyNow (GameObject gameObject)
+		// Marks the objects and their children destroyed, then drops their components and coroutines once.
+		private static void DestroyNow (IEnumerable<GameObject> gameObjects)
+		{
+			foreach (GameObject gameObject in gameObjects)
+			{
+				MarkDestroyed (gameObject);
+			}
+			components.RemoveAll (component => component.gameObject == null);
+			StopCoroutinesOfInactive ();
+		}
+
+		private static void MarkDestroyed (GameObject gameObject)
 		{
 			foreach (Transform child in gameObject.transform)
 			{
-				DestroyNow (child.gameObject);
+				MarkDestroyed (child.gameObject);
 			}
 			gameObject.isDestroyed = true;
 			gameObject.transform.SetParent (null);
 			objects.Remove (gameObject);
-			components.RemoveAll (component => component.gameObject == null);
-			StopCoroutinesOfInactive ();
 		}
 	}
 }
