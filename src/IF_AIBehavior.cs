@@ -87,7 +87,7 @@ public class IF_AIBehavior : MonoBehaviour
 		interestParameter.Clear();
 		interestConditionIndex.Clear();
 
-		if(interestBehavior.BehaviorDataList[0].AlgorithmData != null)
+		if(interestBehavior.BehaviorDataList.Count > 0 && interestBehavior.BehaviorDataList[0].AlgorithmData != null)
 		{
 			string[] 	algorithm_tmp 	= interestBehavior.BehaviorDataList[0].AlgorithmData  .Split('#');
 			string[] 	parameter_tmp	= interestBehavior.BehaviorDataList[0].ParameterData  .Split('#');
@@ -227,7 +227,7 @@ public class IF_AIBehavior : MonoBehaviour
 		{
 			if(healthPoint + amount >= maxHealthPoint)
 			{
-				healthPoint = maxPowerPoint;
+				healthPoint = maxHealthPoint;
 			}
 			else
 			{
@@ -244,7 +244,7 @@ public class IF_AIBehavior : MonoBehaviour
 				StartCoroutine("DamageSoundFading", 0.25f);
 			}
 
-			if(healthPoint + amount <= 0)
+			if(healthPoint <= 0)
 			{
 				healthPoint = 0;
 
@@ -253,10 +253,6 @@ public class IF_AIBehavior : MonoBehaviour
 				Destroy(explosionTmp, 3f);
 
 				Destroy(gameObject);
-			}
-			else
-			{
-				healthPoint = healthPoint + amount;
 			}
 
 

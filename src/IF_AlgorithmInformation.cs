@@ -150,9 +150,8 @@ public class IF_AlgorithmInformation : MonoBehaviour
             degree = Mathf.Atan2(xDiff, zDiff) * 180 / Mathf.PI + 180;
 
             Vector3 direction = new Vector3(target.transform.eulerAngles.x, degree, target.transform.eulerAngles.z);
-            // Here the time scales with the absolute target yaw rather than the size of the turn,
-            // so yaw 360 takes four times as long as yaw 90.
-            float degreeMultiplier = degree / 90;
+            // The time scales with the size of the turn, so 180 degrees takes twice as long as 90.
+            float degreeMultiplier = Mathf.Abs(Mathf.DeltaAngle(startEulerAngle.y, degree)) / 90;
             float timeDuration = 0;
             float duration = 0;
             float durationStep = 1f / ((11f - turningSpeed) / 2f);

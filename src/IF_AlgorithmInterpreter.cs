@@ -85,7 +85,7 @@ public class IF_AlgorithmInterpreter : MonoBehaviour {
 						string conditionIndex = conditionIndexCount + "_" + startNode.name;
 						IF_AlgorithmInformation.algorithm_1.Add(nodeTitle + "@" + conditionIndex);
 						
-						conditionTable.Add(startNode, IF_AlgorithmInformation.algorithm_1.Count - 1);
+						conditionTable[startNode] = IF_AlgorithmInformation.algorithm_1.Count - 1;
 						
 						if(trueNodeCP.connectTo != null){
 							startNode = trueNodeCP.connectTo.transform.parent.gameObject;

@@ -63,5 +63,17 @@ public class DataTests : Fixture
 		saved.Init(File.ReadAllText(DataFile("BehaviorData.xml")));
 		Assert.Equal("##1@2##", saved.BehaviorDataList[0].ConditionData);
 		Assert.True(checkLoaded);
+
+		//Two events that lead into one condition each get its entries
+		interpreter = new GameObject("Editor").AddComponent<IF_AlgorithmInterpreter>();
+		group = interpreter.algorithmNodeGroup = new GameObject("Group");
+		border = Scenes.Node(group, "Condition Node", "Condition - Border In Range", "50", "F");
+		Scenes.Chain(Scenes.Node(group, "Event Node", "Event - At The Start"), border);
+		Scenes.Chain(Scenes.Node(group, "Event Node", "Event - All The Time"), border);
+		Engine.Frame();
+		interpreter.Interpreter_Algorithm();
+		Assert.Equal(new[] { "Event - At The Start@0_Event - At The Start", "Event - At The Start@0_Condition - Border In Range", 
+		                     e + "0_Event - All The Time", e + "0_Condition - Border In Range" }, IF_AlgorithmInformation.algorithm_1);
+		Assert.Equal(new[] { "", "1@2", "", "1@2" }, IF_AlgorithmInformation.conditionIndex_1);
 	}
 }

@@ -44,6 +44,9 @@ public class ShipTests : Fixture
 		Assert.Equal(new[] { 0, 1, 1, 1, 1, 2, 3 }, second.updateCommandIndex);
 		Assert.Equal(new object[] { second.gameObject, 100f, "F", 3, 4, "Update" }, ((ArrayList)second.updateParameterList[5]).ToArray());
 		Assert.Equal(new object[] { second.gameObject, 10f, -1f, "?" }, ((ArrayList)second.updateParameterList[6]).ToArray());
+
+		readWrite.behaviorData_2.BehaviorDataList.Clear();
+		Assert.Empty(Ship("Without Behavior", Player2, Vector3.zero, 0).updateActionCommand);
 	}
 
 	[Fact]
@@ -93,9 +96,14 @@ public class ShipTests : Fixture
 		Run(ai, IF_AlgorithmInformation.Action_TurnToOpponent(new ArrayList { ship, 10f }));
 		Near(0, ship.transform.forward.x, 0.01f);
 		Near(1, ship.transform.forward.z, 0.01f);
+		//The time goes with the size of the turn: 20 degrees across yaw 0 at 90 degrees each 0.5 s
+		ship.transform.eulerAngles = new Vector3(0, 10, 0);
+		ai.detectOpponentLocation = new Vector3(-8.68f, 0, 49.24f);
+		Near(0.11f, Run(ai, IF_AlgorithmInformation.Action_TurnToOpponent(new ArrayList { ship, 10f })), 0.05f);
+		Near(350, ship.transform.eulerAngles.y, 0.1f);
 		ai.detectOpponentLocation = new Vector3(0, 1000, 0);
 		Run(ai, IF_AlgorithmInformation.Action_TurnToOpponent(new ArrayList { ship, 10f }));
-		Near(1, ship.transform.forward.z, 0.01f);
+		Near(350, ship.transform.eulerAngles.y, 0.1f);
 
 		Wall(new Vector3(40, 0, 0));
 		Run(ai, IF_AlgorithmInformation.Condition_BorderInRange(new ArrayList { ship, 50f, "R", 5, 6, "Start" }));
@@ -149,9 +157,10 @@ public class ShipTests : Fixture
 		IF_AIBehavior target = Ship("Target", Player1, new Vector3(0, 0, 50), 0);
 
 		shooter.onFiring = true;
+		//Each step in the beam costs 5 of the 1000 health
 		Engine.Run(0.5f, false);
 		Assert.Equal(1f, shooter.healthPointBar.transform.localScale.x);
-		Assert.InRange(target.healthPointBar.transform.localScale.x, 0.5f, 0.9f);
+		Near(0.875f, target.healthPointBar.transform.localScale.x, 0.01f);
 		Assert.True(target.damageEffect.activeSelf && target.damageSoundObject.activeSelf);
 
 		shooter.onFiring = false;
@@ -159,7 +168,7 @@ public class ShipTests : Fixture
 		Assert.False(target.damageEffect.activeSelf || target.damageSoundObject.activeSelf);
 
 		shooter.onFiring = true;
-		Engine.Run(2f, false);
+		Engine.Run(4f, false);
 		Assert.True(target == null);
 		GameObject explosion = Assert.Single(GameObject.FindGameObjectsWithTag("Untagged"), gameObject => gameObject.name == "Explosion");
 		Near(new Vector3(0, 0, 50), explosion.transform.position, 1f);

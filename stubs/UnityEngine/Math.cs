@@ -129,6 +129,14 @@ namespace UnityEngine
 
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp01 (t); }
+		public static float Abs (float value) { return Math.Abs (value); }
+
+		//The shortest signed turn from current to target, in -180 to 180
+		public static float DeltaAngle (float current, float target)
+		{
+			float delta = (target - current) % 360f;
+			return delta > 180f ? delta - 360f : delta < -180f ? delta + 360f : delta;
+		}
 		internal static float Clamp (float value, float min, float max) { return Math.Max (min, Math.Min (max, value)); }
 		internal static float Clamp01 (float value) { return Clamp (value, 0f, 1f); }
 	}
