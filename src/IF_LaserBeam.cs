@@ -11,7 +11,7 @@ public class IF_LaserBeam : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		ourself = base.gameObject.transform.root.gameObject;
+		ourself = gameObject.transform.root.gameObject;
 	}
 	
 	// Update is called once per frame

@@ -8,7 +8,7 @@ public class IF_Radar : MonoBehaviour
 
 	void Start () 
 	{
-		ourself = base.transform.parent.gameObject;
+		ourself = transform.parent.gameObject;
 	}
 	
 	void Update () 
