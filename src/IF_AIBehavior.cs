@@ -279,7 +279,7 @@ public class IF_AIBehavior : MonoBehaviour
 	{
 		for(int i = 0; i < interestAlgorithm.Count; i++)
 		{
-			string[]	fullCommand	= interestAlgorithm[i].ToString().Split('@');
+			string[]	fullCommand	= interestAlgorithm[i].Split('@');
 			string		requestType	= fullCommand[0];
 
 			string[]	behaviour 	= fullCommand[1].Split('_');

@@ -343,8 +343,7 @@ public class IF_AlgorithmInformation : MonoBehaviour
         // The fade takes 0.25 seconds. A found opponent fades from full alpha, otherwise it fades
         // from the material's own alpha, and the saved colour is put back afterwards.
         durationStep = 4f;
-        Color color = new Color();
-        color = radarMat.color;
+        Color color = radarMat.color;
         float startAlpha = 1f;
 
         if (!enemyInRange)
